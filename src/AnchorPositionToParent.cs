@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class AnchorPositionToParent : MonoBehaviour {
+
+    [ContextMenu("AnchorLocalPositionToZero")]
+    public void AnchorLocalPositionToZero()
+    {
+        if (transform.parent == null)
+        {
+            return;
+        }
+        Vector3 parentPosition = Vector3.zero;
+        // Children are shifted by the opposite amount so they keep their world positions when this
+        // object moves onto the parent.
+        parentPosition = transform.parent.position - transform.position;
+        
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            transform.GetChild(i).position -= parentPosition;
+        }
+        transform.position = transform.parent.position;
+        transform.localPosition = Vector3.zero;
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using System.Collections;
+
+public class FlashControlScale : MonoBehaviour {
+	public Vector3 localScale;
+	private int i = 5 ;
+	public int flashSpeed = 10;
+	public float scale = 0.8f;
+	public float deltaTime = 0.5f;
+	
+	// Use this for initialization
+	void Start () {
+		localScale = gameObject.transform.localScale;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+
+	/// <summary>
+	/// Nothing starts this coroutine, and it would only start flash without waiting for it, so
+	/// deltaTime paces the loop alone.
+	/// </summary>
+	IEnumerator loop ()
+	{
+		while (true) {
+			yield return new WaitForSeconds (deltaTime * 1);
+			flash ();
+		}
+	}
+
+	IEnumerator flash ()
+	{
+		yield return new WaitForSeconds (deltaTime);
+		yield return new WaitForSeconds (deltaTime);
+	}
+}
