@@ -86,14 +86,21 @@ namespace Example
 			var button = go == null ? null : go.GetComponent<Button>();
 			var item = go == null ? null : go.GetComponent<tk2dUIItem>();
 			var toggle = go == null ? null : go.GetComponent<Toggle>();
-			if (toggle == null && button == null && item == null) Engine.ClickGui(name);
+			bool gui = toggle == null && button == null && item == null;
+			if (gui) Engine.ClickGui(name);
+			// An exception in the handler is logged and the frame goes on, as the event system does.
 			Engine.Step(1, () =>
 			{
-				if (toggle != null) toggle.isOn = !toggle.isOn;
-				else if (button != null && button.isActiveAndEnabled && button.interactable) button.onClick.Invoke();
-				else if (button != null) output.WriteLine("error: button '" + name + "' is not clickable");
-				else if (item != null) item.SimulateClick();
+				try
+				{
+					if (toggle != null) toggle.isOn = !toggle.isOn;
+					else if (button != null && button.isActiveAndEnabled && button.interactable) button.onClick.Invoke();
+					else if (button != null) output.WriteLine("error: button '" + name + "' is not clickable");
+					else if (item != null) item.SimulateClick();
+				}
+				catch (Exception e) { Debug.LogException(e); }
 			});
+			if (gui && !Engine.GuiClicked) output.WriteLine("error: no button named '" + name + "'");
 		}
 
 		void Touch(string[] a)
@@ -138,7 +145,9 @@ namespace Example
 				MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 0);
 				if (m == null) continue;
-				m.Invoke(mb, null);
+				// The editor logs an exception thrown by a context-menu method and goes on.
+				try { m.Invoke(mb, null); }
+				catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return; }
 				output.WriteLine("called " + mb.GetType().Name + "." + method);
 				return;
 			}

@@ -104,6 +104,8 @@ namespace UnityEngine
 		public static void SetAcceleration(Vector3 value) { Input.acceleration = value; }
 		public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
 		public static void ClickGui(string label) { GUI.Click(label); }
+		// Whether an OnGUI button drew the label of the last ClickGui in the frame that ran it.
+		public static bool GuiClicked { get { return GUI.clickHit; } }
 		public static void HoldGui(string label, bool down) { GUI.Hold(label, down); }
 
 		public static GameObject FindAny(string name)

@@ -206,13 +206,16 @@ namespace UnityEngine
 	{
 		static string clicked;
 		static readonly HashSet<string> heldLabels = new HashSet<string>();
+		internal static bool clickHit;
 		public static bool Button(Rect position, string text)
 		{
-			return clicked != null && clicked == text;
+			bool hit = clicked != null && clicked == text;
+			clickHit |= hit;
+			return hit;
 		}
 		public static bool RepeatButton(Rect position, string text) { return heldLabels.Contains(text) || Button(position, text); }
 
-		internal static void Click(string label) { clicked = label; }
+		internal static void Click(string label) { clicked = label; clickHit = false; }
 		internal static void Hold(string label, bool down) { if (down) heldLabels.Add(label); else heldLabels.Remove(label); }
 		internal static void EndFrame() { clicked = null; }
 		internal static void Reset() { clicked = null; heldLabels.Clear(); }
