@@ -21,10 +21,10 @@ public class CameraTargetControl : MonoBehaviour {
 	}
 	void Update () {
 		transform.position = target.TransformPoint(positionOffset);
-		// Yaw only catches up once the gap exceeds angleDamping degrees, and then turns at a rate
-		// proportional to the gap per second.
-		if(Mathf.Abs(transform.rotation.eulerAngles.y -target.rotation.eulerAngles.y) >angleDamping) {
-			transform.Rotate(Vector3.up *(transform.rotation.eulerAngles.y -target.rotation.eulerAngles.y)*Time.deltaTime);
+		// Yaw only catches up once the gap exceeds angleDamping degrees, and then turns the shorter
+		// way towards the target at a rate proportional to the gap per second.
+		if(Mathf.Abs(Mathf.DeltaAngle(transform.rotation.eulerAngles.y,target.rotation.eulerAngles.y)) >angleDamping) {
+			transform.Rotate(Vector3.up *Mathf.DeltaAngle(transform.rotation.eulerAngles.y,target.rotation.eulerAngles.y)*Time.deltaTime);
 		}
 	}
 }

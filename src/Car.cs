@@ -118,7 +118,7 @@ public class Car : MonoBehaviour {
 		rigidbody.centerOfMass = rigidbodyCenter;
 		
 
-		if(currentMotorTorque < 1)
+		if(Mathf.Abs(currentMotorTorque) < 1)
 		{
 			gasTime = gastLimitTime;
 			// While idle the exhaust stays at half of maxParticleCount.

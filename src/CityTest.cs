@@ -57,18 +57,18 @@ public class CityTest : MonoBehaviour {
 	}
 	
 	void OnGUI () {
-		// Records that Forward is held so the Backward branch does not reset the accelerator to 0
+		// Records that Forward or an arrow key is held so no branch resets the accelerator to 0
 		// in the same pass.
-		bool isOn = false;
+		bool isOn = Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.DownArrow);
 
 		// Debug readout of velocity and centre of mass; the button's click result is ignored.
 		GUI.Button(new Rect(0,Screen.height-50,Screen.width/2,50),"Speed : "+vehicleControl.rigidbody.velocity.ToString()+"-> Center :"+vehicleControl.rigidbody.centerOfMass.ToString());
 		if(GUI.RepeatButton(new Rect(Screen.width*0.875f,Screen.height*0.5f,Screen.width*0.125f,Screen.height*0.25f),"Forward")) {
 			vehicleControl.OnAcceleratorDown(1);
 			isOn = true;
-		}else{
-			// With no button held, OnAcceleratorDown(0) still marks the accelerator as down but
-			// with zero direction, which yields zero motor torque.
+		}else if(!isOn){
+			// With no button or key held, OnAcceleratorDown(0) still marks the accelerator as down
+			// but with zero direction, which yields zero motor torque.
 			vehicleControl.OnAcceleratorDown(0);
 		}
 
@@ -82,7 +82,7 @@ public class CityTest : MonoBehaviour {
 
 		if(GUI.RepeatButton(new Rect(Screen.width*0.75f,Screen.height*0.75f,Screen.width*0.125f,Screen.height*0.25f),"Brake")) {
 			vehicleControl.OnBrakeDown();
-		}else{
+		}else if(!Input.GetKey(KeyCode.Menu)){
 			vehicleControl.OnBrakeUp();
 		}
 

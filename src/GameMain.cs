@@ -290,7 +290,6 @@ public class GameMain : MonoBehaviour
 		}else{
 			carTarget.SetBrakeTorque(carTarget.normalCarBreakToque);
 		}
-		carTarget.SetBrakeTorque(carTarget.normalCarBreakToque);
 		brakeButtonRawImage.color = buttonUpColor;
 	}
 	

@@ -111,11 +111,11 @@ public class HelpControl : MonoBehaviour
 	private int GetCurrentPage()
 	{
 		// Any drag past the first page to the right still counts as page 0.
-		if(pagesParent.localPosition.x > 0)return 0;
+		if(pagesParent.position.x > 0)return 0;
 		// Page is the nearest multiple of pageInterval: with interval 3.5 and x = -5.5, 5.5/3.5
 		// gives 1, and 1*3.5+1.75 = 5.25 < 5.5, so page 2.
-		int page = (int)(Mathf.Abs(pagesParent.localPosition.x)/pageInterval);
-		if(page * pageInterval + pageInterval*0.5f < Mathf.Abs(pagesParent.localPosition.x))page ++;
+		int page = (int)(Mathf.Abs(pagesParent.position.x)/pageInterval);
+		if(page * pageInterval + pageInterval*0.5f < Mathf.Abs(pagesParent.position.x))page ++;
 		return Mathf.Clamp(page,0,helpPages.Length-1);
 	}
 

@@ -32,9 +32,8 @@ public class ImageSpriteSearch : MonoBehaviour {
 
 		for(int i=0;i<tmpImageList.Count;i++)
 		{
-			// Images with no sprite are included too; the name test runs only when a sprite is
-			// present.
-			if(tmpImageList[i].sprite==searchTargetSprite||tmpImageList[i].sprite==null||tmpImageList[i].sprite.name==searchName)
+			// Images with no sprite never match; the others match by the sprite or by its name.
+			if(tmpImageList[i].sprite!=null&&(tmpImageList[i].sprite==searchTargetSprite||tmpImageList[i].sprite.name==searchName))
 			{
 				resultImages.Add(tmpImageList[i]);
 			}

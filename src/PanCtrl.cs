@@ -58,9 +58,9 @@ public class PanCtrl : MonoBehaviour {
 					Touch myTouch;
 					
 					myTouch = Input.GetTouch (i);
-					// Only the owning finger lifting releases the wheel; other touches are
-					// ignored.
-					if (myTouch.phase == TouchPhase.Ended && myTouch.fingerId == fId ) {
+					// Only the owning finger lifting, or its touch being cancelled, releases the
+					// wheel; other touches are ignored.
+					if ((myTouch.phase == TouchPhase.Ended || myTouch.phase == TouchPhase.Canceled) && myTouch.fingerId == fId ) {
 						isTouch = false;
 						sprite.color = new Color (1, 1, 1, 0.6f);
 						break;
@@ -87,11 +87,11 @@ public class PanCtrl : MonoBehaviour {
 			
 			
 			int rota = (int)(0);
-			// Atan of y/x fixes only the turning direction; the size of the step comes from
-			// Vector2.Angle.
-			float nowA1 = Mathf.Atan(cPoint.y/cPoint.x);
-			float startA2=Mathf.Atan(sPoint.y/sPoint.x);
-			if(nowA1>startA2){
+			// The shortest turn between the two points' angles fixes only the turning direction;
+			// the size of the step comes from Vector2.Angle.
+			float nowA1 = Mathf.Atan2(cPoint.y,cPoint.x)*Mathf.Rad2Deg;
+			float startA2=Mathf.Atan2(sPoint.y,sPoint.x)*Mathf.Rad2Deg;
+			if(Mathf.DeltaAngle(startA2,nowA1)>0){
 				rota=1;
 			}else
 				rota=-1;

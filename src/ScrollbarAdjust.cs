@@ -207,11 +207,13 @@ public class ScrollbarAdjust : MonoBehaviour,IPointerDownHandler,IPointerUpHandl
 	}
 	/// <summary>
 	/// Inverse of OffsetPercent; offset 160 on a 400 bar with size 0.2 gives 160/400/0.8+0.5=1.
-	/// Size 1 divides by zero.
+	/// Size 1 leaves no travel, so the value stays as it is.
 	/// </summary>
 	public float OffsetValue(float offset, float length)
 	{
 		float percentValue = 0.0f;
+		if(scrollbar.size >= 1)
+			return scrollbar.value;
 		percentValue = offset / length / (1 - scrollbar.size) + 0.5f;
 		return percentValue;
 	}

@@ -134,6 +134,7 @@ public class SettingControl : MonoBehaviour {
         // A Show request made while the panel is still tweening is dropped rather than queued.
         if (inTweeningState)
             return;
+        inTweeningState = true;
         inShowState = true;
         // The true argument makes the delay ignore Time.timeScale, so the flag clears even while
         // the game is paused.

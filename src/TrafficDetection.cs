@@ -118,16 +118,18 @@ public class TrafficDetection : MonoBehaviour {
 				inCrosStraightSamber = true;
 				currentStreetStraight = other.gameObject;
 				enterStreet_Straight_EnterTrigger = true;
+				laneState = 0;
 			}
 			//进入大马路车道,判断变道扣分
 			if((other.gameObject.name.Equals("Street_Straight_EnterTrigger")&&other.gameObject.transform.parent!=null)) {
-				// Re-entering a lane trigger resets the one-time wrong-way flag, so each lane
-				// entry can be penalised once.
+				// Re-entering a lane trigger resets the one-time wrong-way flag and the side, so each
+				// lane entry can be penalised once and starts with no side chosen.
 				if(other.gameObject.transform.parent.gameObject.name.Equals("Street_Straight")||other.gameObject.transform.parent.gameObject.name.Equals("bridge")) {
 					//enter streetLane,start detection left or right
 					currentStreetStraight = other.gameObject;
 					enterStreet_Straight_EnterTrigger = true;
 					hasBeCountReverseLane = false;
+					laneState = 0;
 				}
 			}
 		}

@@ -17,9 +17,9 @@ public class TrashcanBarrier : MonoBehaviour
             return;
         }
 
-        // The int Range excludes the upper bound, so the last entry is never picked. With one
-        // entry the range is (0,0), which gives 0.
-        int trashCount = Random.Range(0, trashes.Count - 1);
+        // The int Range excludes the upper bound, so any entry can be picked. With one entry the
+        // range is (0,1), which gives 0.
+        int trashCount = Random.Range(0, trashes.Count);
         // The index is always below Count, so the else branch never runs.
         if (trashCount < trashes.Count)
         {

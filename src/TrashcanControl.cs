@@ -45,9 +45,9 @@ public class TrashcanControl : MonoBehaviour
             return;
         }
 
-        // The exclusive upper bound means the last trash entry is never kept. The list still holds
-        // the destroyed entries, which SetTrashParent skips through its null check.
-        int trashCount = UnityEngine.Random.Range(0, trashes.Count - 1);
+        // The upper bound is exclusive, so any trash entry can be kept. The list still holds the
+        // destroyed entries, which SetTrashParent skips through its null check.
+        int trashCount = UnityEngine.Random.Range(0, trashes.Count);
         for (int i = trashes.Count - 1; i >= 0; i--)
         {
             if (i == trashCount)

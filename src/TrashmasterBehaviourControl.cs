@@ -663,10 +663,9 @@ public class TrashmasterBehaviourControl : MonoBehaviour {
 		currentActionList.Clear ();
 
 		if (trashRandom!=null) {
-			// Random.Range with integer bounds excludes the upper bound, so with this argument the
-			// last entry of trashTypes is never chosen. A list of one entry gives Range(0, 0),
-			// which returns 0.
-			trashRandom.SetTrashType(UnityEngine.Random.Range(0, trashRandom.trashTypes.Count-1));
+			// Random.Range with integer bounds excludes the upper bound, so any entry of
+			// trashTypes can be chosen. A list of one entry gives Range(0, 1), which returns 0.
+			trashRandom.SetTrashType(UnityEngine.Random.Range(0, trashRandom.trashTypes.Count));
 		}
 
 		openContainerCallBack = callBack;

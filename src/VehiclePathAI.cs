@@ -194,8 +194,10 @@ public class VehiclePathAI : MonoBehaviour {
 			}
 		}
 		index = pathSplines.Count - 1;
-		distance = Mathf.Clamp(distance, 0, pathSplines[pathSplines.Count - 1].Length);
-		return pathSplines[pathSplines.Count - 1].InterpolateByDistance(distance);
+		// Past the whole path the vehicle stands at the end of the last spline, which is its start
+		// when it runs backward.
+		distance = pathSplines[index].Length;
+		return pathSplines[index].InterpolateByDistance(backwardFlagList[index] ? 0 : distance);
 	}
 
 	public Vector3 GetForwardDirectionInPathByDistance(float distance, float defaultMaxOffsetLength = 0.2f)
@@ -221,13 +223,13 @@ public class VehiclePathAI : MonoBehaviour {
 		{
 			defaultMaxOffsetLength = 0.2f;
 		}
-		// The look-ahead is capped at defaultMaxOffsetLength, so the sampled span is never longer
-		// than that.
-		if (distance > defaultMaxOffsetLength)
+		// The look-ahead spans defaultMaxOffsetLength past the current point, held inside the
+		// spline near its end.
+		if (distance > path.Length - defaultMaxOffsetLength)
 		{
-			distance = defaultMaxOffsetLength;
+			distance = path.Length - defaultMaxOffsetLength;
 		}
-		float temp = distance + path.Length;
+		float temp = distance + defaultMaxOffsetLength;
 		if (backwardFlag)
 		{
 			return (path.InterpolateByDistance(path.Length - distance) - path.InterpolateByDistance(path.Length - temp)).normalized;

@@ -264,11 +264,18 @@ namespace Tests
 		public void ATrashcanKeepsOneRandomTrashShownAndDestroysTheRest(string can)
 		{
 			Commands game = World.Start();
-			World.Open(game, "Effects");
-			var left = Commands.Find(can).GetComponentsInChildren<Transform>(true).Where(t => t.name.StartsWith(can + "Trash")).ToArray();
-			Assert.Single(left);
-			Assert.True(left[0].gameObject.activeSelf);
-			Assert.NotEqual(can + "Trash2", left[0].name);
+			var kept = new System.Collections.Generic.HashSet<string>();
+			for (int seed = 0; seed < 12; seed++)
+			{
+				UnityEngine.Random.seed = seed;
+				World.Open(game, "Effects");
+				var left = Commands.Find(can).GetComponentsInChildren<Transform>(true).Where(t => t.name.StartsWith(can + "Trash")).ToArray();
+				Assert.Single(left);
+				Assert.True(left[0].gameObject.activeSelf);
+				kept.Add(left[0].name);
+			}
+			// Any entry, the last one too, can be the one kept.
+			Assert.Equal(3, kept.Count);
 			if (can == "TrashBarrier")
 				SameTurn(Quaternion.Euler(-60, 0, 0), World.Get<TrashcanBarrier>(can).canCap.localRotation);
 		}
@@ -429,7 +436,7 @@ namespace Tests
 			Assert.Equal("Star", World.Get<ImageSpriteSearch>("SpriteSearch").searchName);
 			Assert.Contains("StarImage", found);
 			Assert.Contains("NamedStarImage", found);
-			Assert.Contains("BlankImage", found);
+			Assert.DoesNotContain("BlankImage", found);
 			Assert.DoesNotContain("OtherImage", found);
 			Assert.DoesNotContain("HiddenStarImage", found);
 		}

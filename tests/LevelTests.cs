@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
@@ -99,7 +100,7 @@ namespace Tests
 			game.Run("frames 40");
 			var trash = Car.GetInstance().trashmaster;
 			var can = World.Get<TrashcanControl>("Trashcan1");
-			GameObject kept = can.trashes[0];
+			GameObject kept = can.trashes.Single(t => t != null);
 			RotationItem arm = World.Get<RotationItem>("Arm"), clamp = World.Get<RotationItem>("CapClamp");
 			game.Run("move Car 0 0 20");
 			var phases = new List<string>();

@@ -199,6 +199,7 @@ namespace UnityEngine
 	{
 		public const float PI = MathF.PI;
 		internal const float Deg2Rad = MathF.PI / 180f;
+		public const float Rad2Deg = 180f / MathF.PI;
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
@@ -231,6 +232,13 @@ namespace UnityEngine
 		// Halves round to the even number, as Unity's does.
 		public static int RoundToInt(float f) { return (int)MathF.Round(f); }
 		public static float Atan(float f) { return MathF.Atan(f); }
+		public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
+		// The shortest signed turn from current to target in degrees, in [-180, 180].
+		public static float DeltaAngle(float current, float target)
+		{
+			float d = Repeat(target - current, 360f);
+			return d > 180f ? d - 360f : d;
+		}
 	}
 
 	public struct Color

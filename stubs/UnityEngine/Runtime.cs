@@ -59,6 +59,7 @@ namespace UnityEngine
 		public static Vector3 acceleration { get; internal set; }
 		public static bool multiTouchEnabled = true;
 
+		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static float GetAxis(string axisName)

@@ -165,6 +165,8 @@ namespace FluffyUnderware.Curvy
 		public static CurvyRange Absolute(float from,float to)
 		{
 			CurvyRange cr = new CurvyRange(RangeMode.Absolute,from,to);
+			// No maximum is known yet, so To is not capped until Validate(maxDistance) gives one.
+			cr.MaxDistance = float.MaxValue;
 			cr.Validate();
 			return cr;
 		}
@@ -186,8 +188,8 @@ namespace FluffyUnderware.Curvy
 				From = 0;
 			if (Mode==RangeMode.Absolute)
 			{
-				// In absolute mode To is capped by MaxDistance, which stays 0 unless set, so an
-				// unset maximum turns To into 0.
+				// In absolute mode To is capped by MaxDistance, which stays 0 unless set (the
+				// Absolute factory leaves it unbounded).
 				if (To>MaxDistance)
 					To = MaxDistance;
 			}
