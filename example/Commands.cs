@@ -108,7 +108,7 @@ namespace Example
 			var touch = new UnityEngine.Touch { fingerId = 0, position = new Vector2(F(a[2]), F(a[3])), phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), a[1], true) };
 			Engine.SetTouches(touch);
 			Engine.Step(1);
-			if (touch.phase == TouchPhase.Ended) Engine.SetTouches();
+			if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) Engine.SetTouches();
 		}
 
 		// Presses on the named object, drags the pointer over some frames and lets go there.

@@ -52,6 +52,23 @@ namespace Tests
 			Assert.Equal(2, Engine.Log.Count(l => l.StartsWith("Reverse")));
 		}
 
+		[Fact]
+		public void TheVehicleHeadsAlongTheLocalTangentAndStopsAtTheEndOfAForwardLastSpline()
+		{
+			Commands game = World.Start();
+			World.Open(game, "PathAI");
+			var ai = Object.FindObjectOfType<VehiclePathAI>();
+			ai.backwardFlagList = new System.Collections.Generic.List<bool> { false, false };
+			game.Run("press Return");
+			CurvySpline a = ai.pathSplines[0];
+			float d = a.Length / 4;
+			Vector3 tangent = (a.InterpolateByDistance(d + 0.01f) - a.InterpolateByDistance(d)).normalized;
+			Assert.True(Vector3.Angle(tangent, -ai.GetForwardDirectionInPathByDistance(d)) < 3f);
+			game.Run("wait 8");
+			Assert.False(ai.inAction);
+			Near(Commands.Find("PathBCP2").transform.position, ai.transform.position, 0.05f);
+		}
+
 		[Theory]
 		[InlineData(0, 0, -5, "PathACP0")]
 		[InlineData(5, 0, 9, "PathACP1")]
@@ -97,6 +114,12 @@ namespace Tests
 			Assert.Equal(new CurvyRange(mode, expectedFrom, expectedTo), range);
 		}
 
+		[Fact]
+		public void AnAbsoluteRangeKeepsItsLengthUntilAMaximumIsGiven()
+		{
+			Assert.Equal(3f, CurvyRange.Absolute(2, 5).Length);
+		}
+
 		// ---- 21 test drive ----
 
 		[Fact]
@@ -112,12 +135,18 @@ namespace Tests
 			Assert.Equal(0f, World.Get<WheelColliderInfo>("WheelRL").steerAngle);
 
 			game.Run("hold UpArrow");
-			game.Run("frames 1");
+			game.Run("frames 3");
 			Assert.Equal(300f, World.Get<WheelColliderInfo>("WheelRR").motorTorque);
 			Assert.Equal(0f, World.Get<WheelColliderInfo>("WheelFR").motorTorque);
 			game.Run("release UpArrow");
 			game.Run("frames 1");
 			Assert.Equal(0f, World.Get<WheelColliderInfo>("WheelRR").motorTorque);
+			game.Run("hold Menu");
+			game.Run("frames 3");
+			Assert.Equal(500f, World.Get<WheelColliderInfo>("WheelFL").brakeTorque);
+			game.Run("release Menu");
+			game.Run("frames 1");
+			Assert.Equal(5f, World.Get<WheelColliderInfo>("WheelFL").brakeTorque);
 
 			car.rigidbody.velocity = new Vector3(0, 30, 40);
 			game.Run("frames 1");
@@ -478,6 +507,12 @@ namespace Tests
 			World.Get<Scrollbar>("Scrollbar").value = 0f;
 			game.Run("context Scrollbar AdjustRect");
 			Assert.Equal(new Vector2(-160, 0), adjust.targetCloneHandle.anchoredPosition);
+
+			World.Get<Scrollbar>("Scrollbar").size = 1f;
+			World.Get<Scrollbar>("Scrollbar").value = 0.3f;
+			game.Run("drag Scrollbar 0 0 50 0 2");
+			Assert.Equal(0.3f, World.Get<Scrollbar>("Scrollbar").value);
+			Assert.Equal(Vector2.zero, adjust.targetCloneHandle.anchoredPosition);
 		}
 
 		// ---- 25 utilities ----

@@ -99,6 +99,20 @@ namespace Tests
 			Assert.Equal("StartSurface", Application.loadedLevelName);
 		}
 
+		[Fact]
+		public void UnderAScaledCanvasADragPicksThePageByItsWorldPlace()
+		{
+			Commands game = World.Start();
+			World.Open(game, "Help");
+			var help = Object.FindObjectOfType<HelpControl>();
+			Commands.Find("Canvas").transform.localScale = Vector3.one * 0.5f;
+			game.Run("drag PageArea 1000 300 -300 300 30");
+			Assert.Equal(1, help.currentPage);
+			game.Run("frames 30");
+			Assert.Equal(-1280f, help.pagesParent.position.x, 1);
+			Assert.Equal(new[] { 0, 1, 0 }, help.dots.Select(d => d.spriteId));
+		}
+
 		// Job 4
 		[Fact]
 		public void LevelSelectShowsDigitsAndStarsAndAnOpenLevelLoadsCityThenIt()

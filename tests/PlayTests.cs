@@ -63,6 +63,13 @@ namespace Tests
 			game.Run("frames 2");
 			Assert.All(car.brakeWheels, w => Assert.Equal(car.normalCarBreakToque, w.brakeTorque));
 			Assert.False(car.leftLight.enabled || car.rightLight.enabled);
+			game.Run("hold W");
+			game.Run("hold LeftShift");
+			game.Run("frames 2");
+			game.Run("release LeftShift");
+			game.Run("frames 2");
+			Assert.All(car.brakeWheels, w => Assert.Equal(0f, w.brakeTorque));
+			game.Run("release W");
 
 			game.Run("hold S");
 			game.Run("frames 1");
@@ -88,6 +95,13 @@ namespace Tests
 			game.Run("frames 150");
 			Assert.InRange(main.pan.angle, -1f, 0f);
 			Assert.All(car.steerWheels, w => Assert.Equal(0f, w.steerAngle));
+			game.Run("touch Began 100 250");
+			game.Run("touch Moved 200 250");
+			game.Run("frames 1");
+			Assert.Equal(-53.13f, main.pan.angle, 1);
+			game.Run("touch Canceled 200 250");
+			game.Run("frames 150");
+			Assert.InRange(main.pan.angle, -1f, 0f);
 
 			game.Run("click Shift");
 			game.Run("click Shift");
@@ -165,6 +179,7 @@ namespace Tests
 		public void TheChaseCameraFollowsTheRisingFollowPointAndTheCameraTargetFollowsTheTruck()
 		{
 			Commands game = World.Start();
+			game.Run("platform WindowsPlayer");
 			Ready(game);
 			game.Run("move Car 5 0 20");
 			game.Run("frames 2");
@@ -174,6 +189,10 @@ namespace Tests
 			game.Run("wait 1.2");
 			Assert.Equal(new Vector3(5, 2, 20), T("FollowPoint").position);
 			Assert.Equal(5f, T("ChaseCamera").position.x, 2);
+
+			Turn(game, 90);
+			game.Run("wait 3");
+			Assert.InRange(T("CameraTarget").eulerAngles.y, 79.9f, 90f);
 		}
 
 		[Theory]
@@ -280,7 +299,8 @@ namespace Tests
 		[InlineData(0f, -18f, -22f, 1)]
 		[InlineData(90f, -22f, -22f, 1)]
 		[InlineData(270f, -18f, -18f, 1)]
-		public void OnTheStreetALaneChangeOrDrivingAgainstTheLaneCostsTime(float yaw, float from, float to, int counted)
+		[InlineData(0f, -22f, -18f, 0, true)]
+		public void OnTheStreetALaneChangeOrDrivingAgainstTheLaneCostsTime(float yaw, float from, float to, int counted, bool leaveBetween = false)
 		{
 			Commands game = World.Start();
 			game.Run("platform WindowsPlayer");
@@ -288,6 +308,11 @@ namespace Tests
 			Turn(game, yaw);
 			game.Run("move Car -30 0 " + from);
 			game.Run("frames 3");
+			if (leaveBetween)
+			{
+				game.Run("move Car 0 0 0");
+				game.Run("frames 3");
+			}
 			game.Run("move Car -30 0 " + to);
 			game.Run("frames 3");
 			Assert.Equal(counted, car.GetComponent<TrafficDetection>().illegalTrafficCount);
