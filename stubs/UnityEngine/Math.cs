@@ -231,7 +231,6 @@ namespace UnityEngine
 		public static int FloorToInt(float f) { return (int)MathF.Floor(f); }
 		// Halves round to the even number, as Unity's does.
 		public static int RoundToInt(float f) { return (int)MathF.Round(f); }
-		public static float Atan(float f) { return MathF.Atan(f); }
 		public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
 		// The shortest signed turn from current to target in degrees, in [-180, 180].
 		public static float DeltaAngle(float current, float target)
