@@ -23,7 +23,7 @@ namespace Tests
 			Near(expected * Vector3.up, actual * Vector3.up);
 		}
 
-		// ---- 20 Path AI ----
+		// ---- Path AI ----
 
 		[Fact]
 		public void ReturnRunsTheVehicleAlongThePathForwardThenBackwardAndCallsTheEndAction()
@@ -120,7 +120,7 @@ namespace Tests
 			Assert.Equal(3f, CurvyRange.Absolute(2, 5).Length);
 		}
 
-		// ---- 21 test drive ----
+		// ---- test drive ----
 
 		[Fact]
 		public void ArrowKeysSteerAndDriveTheRearWheelsAndTheSpeedIsLimited()
@@ -203,7 +203,7 @@ namespace Tests
 			Assert.Equal("CityTest", Application.loadedLevelName);
 		}
 
-		// ---- 22 scene effects and widgets ----
+		// ---- scene effects and widgets ----
 
 		[Fact]
 		public void EffectsFlashScrollTurnRenameCullAndCountFrames()
@@ -323,7 +323,7 @@ namespace Tests
 			Assert.NotNull(GameObject.Find("LoadedByChangeScene"));
 		}
 
-		// ---- 23 DOTween samples ----
+		// ---- DOTween samples ----
 
 		[Fact]
 		public void BasicsYoyoTheCubesByARelativeMoveAndSequencesPlaysItsSteps()
@@ -345,7 +345,7 @@ namespace Tests
 			Assert.Equal(1f, cube.localScale.y, 2);
 		}
 
-		// ---- 24 editor context-menu tools ----
+		// ---- editor context-menu tools ----
 
 		static Vector3 Read(Transform t, string property)
 		{
@@ -515,7 +515,7 @@ namespace Tests
 			Assert.Equal(Vector2.zero, adjust.targetCloneHandle.anchoredPosition);
 		}
 
-		// ---- 25 utilities ----
+		// ---- utilities ----
 
 		[Theory]
 		[InlineData(1f, 1.00005f, true, true)]

@@ -14,7 +14,6 @@ namespace Tests
 		static bool Shown(string name) { return Commands.Find(name).activeInHierarchy; }
 		static ZallalinSDKManager Sdk { get { return ZallalinSDKManager.GetInstance(); } }
 
-		// Job 1
 		[Fact]
 		public void StartScreenAppliesSavedFlagsOpensAddressesAndQuitsOnEscape()
 		{
@@ -47,7 +46,6 @@ namespace Tests
 			Assert.Equal(scene, Application.loadedLevelName);
 		}
 
-		// Job 2 (what SettingsTests lacks)
 		[Fact]
 		public void MusicOffMutesSavesAndHideSlidesThePanelOut()
 		{
@@ -72,7 +70,6 @@ namespace Tests
 			Assert.Equal(new Vector3(0, -600, 0), setting.transform.localPosition);
 		}
 
-		// Job 3
 		[Fact]
 		public void HelpPagesFollowFlicksAndDragsWithTheDotsAndBackReturns()
 		{
@@ -113,7 +110,6 @@ namespace Tests
 			Assert.Equal(new[] { 0, 1, 0 }, help.dots.Select(d => d.spriteId));
 		}
 
-		// Job 4
 		[Fact]
 		public void LevelSelectShowsDigitsAndStarsAndAnOpenLevelLoadsCityThenIt()
 		{
@@ -195,7 +191,6 @@ namespace Tests
 			Assert.Equal("DotLight", World.Get<Image>("Dot 1").sprite.name);
 		}
 
-		// Job 5
 		[Theory]
 		[InlineData(LoadingType.Immediately, "Help", false)]
 		[InlineData(LoadingType.Normal, "Help", true)]
@@ -241,7 +236,6 @@ namespace Tests
 			Assert.Equal(1, calls);
 		}
 
-		// Job 17
 		[Theory]
 		[InlineData(false, 0, 0, true)]
 		[InlineData(true, 5, 0, false)]
@@ -308,7 +302,6 @@ namespace Tests
 			Assert.Equal(new Vector3(-60, 0, 0), Sdk.winMenu.removeAdsAdjustOffsets[0]);
 		}
 
-		// Job 18
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
@@ -325,7 +318,6 @@ namespace Tests
 			Assert.True(logged >= 0 && logged < Engine.Log.FindIndex(l => l.StartsWith("Application.OpenURL")));
 		}
 
-		// Job 19
 		[Fact]
 		public void BillingIsReadyAndKeepsOneInstanceAcrossScenes()
 		{
