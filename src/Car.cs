@@ -388,7 +388,7 @@ public class Car : MonoBehaviour {
 		
 	}
 	
-	public void CollectionTrash(){ CollectionTrash(new System.Action(EndCollectionTrash)); }
+	public void CollectionTrash(){ CollectionTrash(EndCollectionTrash); }
 
 	public void CollectionTrash(System.Action callBack)
 	{	
@@ -429,7 +429,7 @@ public class Car : MonoBehaviour {
 		}
 	}
 	
-	public void ClearTrash(){ ClearTrash(new System.Action(EndClearTrash)); }
+	public void ClearTrash(){ ClearTrash(EndClearTrash); }
 
 	public void ClearTrash(System.Action callBack)
 	{	
@@ -453,7 +453,7 @@ public class Car : MonoBehaviour {
 		gameMainInstance.CheckGameWin();
 	}
 	
-	public void OpenCapClampAction() { OpenCapClampAction(new System.Action(EndOpenCapClampAction)); }
+	public void OpenCapClampAction() { OpenCapClampAction(EndOpenCapClampAction); }
 
 	public void OpenCapClampAction(System.Action callBack)
 	{	

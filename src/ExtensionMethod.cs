@@ -77,9 +77,9 @@ public static class ExtensionMethod {
 		string formStyle = "D"+numLength.ToString();
 
 		if (longType) {
-			timeText +=(hours).ToString(formStyle) + splitStr+(mins).ToString(formStyle)+ splitStr+(secs).ToString(formStyle);
+			timeText +=hours.ToString(formStyle) + splitStr+mins.ToString(formStyle)+ splitStr+secs.ToString(formStyle);
 		} else {	
-			timeText +=(hours* 60+ mins).ToString(formStyle) + splitStr+(secs).ToString(formStyle);
+			timeText +=(hours* 60+ mins).ToString(formStyle) + splitStr+secs.ToString(formStyle);
 		}
 
 		if(darkLeng>0)

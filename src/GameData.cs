@@ -125,7 +125,7 @@ public class GameData : MonoBehaviour {
 	{		
 		// Level scenes are named Level plus the number, so level 3 loads Level3 on top of the City
 		// scene.
-		Application.LoadLevelAdditive("Level" + (currentLevel).ToString());
+		Application.LoadLevelAdditive("Level" + currentLevel.ToString());
 	}
 	
 	public static void LoadLevel()

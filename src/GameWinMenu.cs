@@ -67,14 +67,14 @@ public class GameWinMenu : MonoBehaviour
 
     public void Init()
     {
-        nextButton.onClick.AddListener(new UnityEngine.Events.UnityAction(OnNextLevel));
-        chooseButton.onClick.AddListener(new UnityEngine.Events.UnityAction(GameData.LoadChooseLevelWithShowAds));
-        retryButton.onClick.AddListener(new UnityEngine.Events.UnityAction(GameData.TryAgain));
-        menuButton.onClick.AddListener(new UnityEngine.Events.UnityAction(GameData.LoadStartSurfaceWithShowAds));
-        moreGames.onClick.AddListener(new UnityEngine.Events.UnityAction(GameData.MoreGames));
-        removeAds.onClick.AddListener(new UnityEngine.Events.UnityAction(GameData.OnRemoveAds));
-        shareFaceBook.onClick.AddListener(new UnityEngine.Events.UnityAction(GameData.ShareFaceBook));
-		shareTwitter.onClick.AddListener(new UnityEngine.Events.UnityAction(GameData.ShareTwitter));
+        nextButton.onClick.AddListener(OnNextLevel);
+        chooseButton.onClick.AddListener(GameData.LoadChooseLevelWithShowAds);
+        retryButton.onClick.AddListener(GameData.TryAgain);
+        menuButton.onClick.AddListener(GameData.LoadStartSurfaceWithShowAds);
+        moreGames.onClick.AddListener(GameData.MoreGames);
+        removeAds.onClick.AddListener(GameData.OnRemoveAds);
+        shareFaceBook.onClick.AddListener(GameData.ShareFaceBook);
+		shareTwitter.onClick.AddListener(GameData.ShareTwitter);
         ZallalinSDKManager.GetInstance().winMenu = this;
     }
 	// Update is called once per frame

@@ -71,7 +71,7 @@ public class LevelListMaker : MonoBehaviour
 			// page 1, before the 11th item exists.
 			if (pagebg != null && ((a + 1) / (tileX * tileY)) == page)
 			{
-				GameObject g = ((GameObject)GameObject.Instantiate(pagebg));
+				GameObject g = (GameObject)GameObject.Instantiate(pagebg);
 				g.transform.parent = pagebg.transform.parent;
 				g.transform.localScale = pagebg.transform.localScale;
 				g.name = pagebg.name + "_" + page;

@@ -135,7 +135,7 @@ public class LevelTimeManager : MonoBehaviour {
 		{
 			// Adds to the stored values each time it is run, so running it twice doubles the
 			// change; the fraction of levelAdjustTime is dropped.
-			gameTimeArray[i]  += (int)(levelAdjustTime);
+			gameTimeArray[i]  += (int)levelAdjustTime;
 		}
 	}
 
@@ -144,7 +144,7 @@ public class LevelTimeManager : MonoBehaviour {
 	{
 		for(int i = 0 ; i < gameWinGoldTimeArray.Length ;i ++)
 		{
-			gameWinGoldTimeArray[i]  += (int)(levelAdjustTime);
+			gameWinGoldTimeArray[i]  += (int)levelAdjustTime;
 		}
 	}
 	
@@ -153,7 +153,7 @@ public class LevelTimeManager : MonoBehaviour {
 	{
 		for(int i = 0 ; i < gameWinGilverTimeArray.Length ;i ++)
 		{
-			gameWinGilverTimeArray[i]  += (int)(levelAdjustTime);
+			gameWinGilverTimeArray[i]  += (int)levelAdjustTime;
 		}
 	}
 
@@ -162,7 +162,7 @@ public class LevelTimeManager : MonoBehaviour {
 	{
 		for(int i = 0 ; i < gameWinCopperTimeArrary.Length ;i ++)
 		{
-			gameWinCopperTimeArrary[i]  += (int)(levelAdjustTime);
+			gameWinCopperTimeArrary[i]  += (int)levelAdjustTime;
 		}
 	}
 }

@@ -19,7 +19,7 @@ public class MissionInfo : MonoBehaviour {
 		currentMissionCompleteCount = 0;
 		TotalMissionCount			= totalCount;
 		
-		infoText.text				= (currentMissionCompleteCount).ToString()+" / "+TotalMissionCount.ToString();
+		infoText.text				= currentMissionCompleteCount.ToString()+" / "+TotalMissionCount.ToString();
 	}
 
 	public void FreshComplete(int completeCount)
@@ -30,6 +30,6 @@ public class MissionInfo : MonoBehaviour {
 			return;
 		}
 		currentMissionCompleteCount	= completeCount;
-		infoText.text				= (currentMissionCompleteCount).ToString()+" / "+TotalMissionCount.ToString();
+		infoText.text				= currentMissionCompleteCount.ToString()+" / "+TotalMissionCount.ToString();
 	}
 }

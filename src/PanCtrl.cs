@@ -86,7 +86,7 @@ public class PanCtrl : MonoBehaviour {
 			cPoint = cPoint - panCenter;
 			
 			
-			int rota = (int)(0);
+			int rota = 0;
 			// The shortest turn between the two points' angles fixes only the turning direction;
 			// the size of the step comes from Vector2.Angle.
 			float nowA1 = Mathf.Atan2(cPoint.y,cPoint.x)*Mathf.Rad2Deg;

@@ -91,7 +91,7 @@ public class RotationItem : JointItem
             }
         }
         // Setting the full Euler vector also rewrites the two axes that are not driven.
-        itemRoot.localRotation = (Quaternion.Euler(actionCurrentValue));
+        itemRoot.localRotation = Quaternion.Euler(actionCurrentValue);
 
         FreshItem();
     }
@@ -145,7 +145,7 @@ public class RotationItem : JointItem
                 EndAction();
             }
         }
-        itemRoot.localRotation = (Quaternion.Euler(actionCurrentValue));
+        itemRoot.localRotation = Quaternion.Euler(actionCurrentValue);
         FreshItem();
     }
 
@@ -188,7 +188,7 @@ public class RotationItem : JointItem
         {
             actionCurrentValue.z = Mathf.Clamp(actionCurrentValue.z, actionLimit.x, actionLimit.y);
         }
-        itemRoot.localRotation = (Quaternion.Euler(actionCurrentValue));
+        itemRoot.localRotation = Quaternion.Euler(actionCurrentValue);
 
         // The finish list is cleared before sub-joints start, so callbacks from an earlier run do
         // not count.

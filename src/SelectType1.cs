@@ -90,7 +90,7 @@ public class SelectType1 : PageSelect
 	{
 		// Picks the page nearest to how far the content has been dragged: an offset of -1900 with
 		// a 1280 spacing rounds to page 1.
-		Vector2 t = ((RectTransform)rectTransfrom.transform).anchoredPosition - oldAnchoredPosition;
+		Vector2 t = rectTransfrom.anchoredPosition - oldAnchoredPosition;
 		if(moveX)
 		{
 			nowPage = - Mathf.RoundToInt(t.x / pageDistance);
@@ -117,38 +117,38 @@ public class SelectType1 : PageSelect
 		{
 			t.y = 0;
 		}
-		((RectTransform)rectTransfrom.transform).anchoredPosition += t;
+		rectTransfrom.anchoredPosition += t;
 		// Clamps the content between page 0 and the last page.
 		if(fixLimit)
 		{
 			if (moveX)
 			{
-				if(((RectTransform)rectTransfrom.transform).anchoredPosition.x - oldAnchoredPosition.x < (-pageDistance) * (maxPage - 1))
+				if(rectTransfrom.anchoredPosition.x - oldAnchoredPosition.x < (-pageDistance) * (maxPage - 1))
 				{
-					t = ((RectTransform)rectTransfrom.transform).anchoredPosition;
+					t = rectTransfrom.anchoredPosition;
 					t.x = (-pageDistance) * (maxPage - 1) + oldAnchoredPosition.x;
-					((RectTransform)rectTransfrom.transform).anchoredPosition = t;
+					rectTransfrom.anchoredPosition = t;
 				}
-				if(((RectTransform)rectTransfrom.transform).anchoredPosition.x - oldAnchoredPosition.x > 0)
+				if(rectTransfrom.anchoredPosition.x - oldAnchoredPosition.x > 0)
 				{
-					t = ((RectTransform)rectTransfrom.transform).anchoredPosition;
+					t = rectTransfrom.anchoredPosition;
 					t.x = 0 + oldAnchoredPosition.x;
-					((RectTransform)rectTransfrom.transform).anchoredPosition = t;
+					rectTransfrom.anchoredPosition = t;
 				}
 			}
 			if (moveY)
 			{
-				if(((RectTransform)rectTransfrom.transform).anchoredPosition.y - oldAnchoredPosition.y < (-pageDistance) * (maxPage - 1))
+				if(rectTransfrom.anchoredPosition.y - oldAnchoredPosition.y < (-pageDistance) * (maxPage - 1))
 				{
-					t = ((RectTransform)rectTransfrom.transform).anchoredPosition;
+					t = rectTransfrom.anchoredPosition;
 					t.y = (-pageDistance) * (maxPage - 1) + oldAnchoredPosition.y;
-					((RectTransform)rectTransfrom.transform).anchoredPosition = t;
+					rectTransfrom.anchoredPosition = t;
 				}
-				if(((RectTransform)rectTransfrom.transform).anchoredPosition.y - oldAnchoredPosition.y > 0)
+				if(rectTransfrom.anchoredPosition.y - oldAnchoredPosition.y > 0)
 				{
-					t = ((RectTransform)rectTransfrom.transform).anchoredPosition;
+					t = rectTransfrom.anchoredPosition;
 					t.y = 0 + oldAnchoredPosition.y;
-					((RectTransform)rectTransfrom.transform).anchoredPosition = t;
+					rectTransfrom.anchoredPosition = t;
 				}
 			}
 		}

@@ -182,7 +182,7 @@ public class SmoothFollow : MonoBehaviour
             if (ignoreTimedeltaTime)
             {
                 AnchorPoint.localPosition = positionOffset;
-                AnchorPoint.localRotation = (Quaternion.Euler(rotationOffset));
+                AnchorPoint.localRotation = Quaternion.Euler(rotationOffset);
             }
             else
             {
