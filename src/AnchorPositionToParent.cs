@@ -9,10 +9,9 @@ public class AnchorPositionToParent : MonoBehaviour {
         {
             return;
         }
-        Vector3 parentPosition = Vector3.zero;
         // Children are shifted by the opposite amount so they keep their world positions when this
         // object moves onto the parent.
-        parentPosition = transform.parent.position - transform.position;
+        Vector3 parentPosition = transform.parent.position - transform.position;
         
         for (int i = 0; i < transform.childCount; i++)
         {

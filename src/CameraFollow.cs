@@ -107,10 +107,8 @@ public class CameraFollow : MonoBehaviour
 		// Set the position of the camera on the x-z plane to:
 		// distance meters behind the target
 		
-		Vector3 temp = target.position;
-		temp -= Quaternion.AngleAxis(rotation,Vector3.up) * target.forward * distance;
-		
-		Vector3 position = temp;
+		Vector3 position = target.position;
+		position -= Quaternion.AngleAxis(rotation,Vector3.up) * target.forward * distance;
 		
 		// Set the height of the camera
 		position.y = currentHeight;

@@ -276,7 +276,6 @@ public class GameMain : MonoBehaviour
 		brakeDownState = true;
 		brakeButtonDownControl.buttonDownFlag = brakeDownState;
 		carTarget.SetBrakeTorque(carTarget.brakeCarBrakeToque);
-		carTarget.SetBrakeTorque(carTarget.brakeCarBrakeToque);
 		brakeButtonRawImage.color = buttonDownColor;
 	}
 	

@@ -34,7 +34,7 @@ public class HelpControl : MonoBehaviour
 	{
 		ZallalinSDKManager.GetInstance().helpControl = this;
 		DOTween.Init(true, true, LogBehaviour.ErrorsOnly);
-		bgMusic.mute = GameData.isOnBgm ? false : true;
+		bgMusic.mute = !GameData.isOnBgm;
 		bgMusic.volume = GameData.bgmValue;
 		bgMusic.Play();
 		FreshPage(true);

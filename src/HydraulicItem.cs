@@ -267,7 +267,7 @@ public class HydraulicItem : JointItem
 	{
 		// Returns true at either end of the range, which the clamp guarantees once the joint
 		// reaches it.
-		return (value<=actionLimit.x||value>=actionLimit.y)?true:false;
+		return value<=actionLimit.x||value>=actionLimit.y;
 	}
 
 	public void FinishItem(GameObject item)

@@ -219,9 +219,6 @@ public class PropertyAccessor : MonoBehaviour
 				_velocity.x = value;
 				MyRigidbody.velocity = _velocity;
 			}
-			else
-			{
-			}
 		}
 	}
 
@@ -248,9 +245,6 @@ public class PropertyAccessor : MonoBehaviour
 				_velocity.y = value;
 				MyRigidbody.velocity = _velocity;
 			}
-			else
-			{
-			}
 		}
 	}
 
@@ -276,9 +270,6 @@ public class PropertyAccessor : MonoBehaviour
 				_velocity = MyRigidbody.velocity;
 				_velocity.z = value;
 				MyRigidbody.velocity = _velocity;
-			}
-			else
-			{
 			}
 		}
 	}

@@ -200,10 +200,7 @@ public class ScrollbarAdjust : MonoBehaviour,IPointerDownHandler,IPointerUpHandl
 	/// </summary>
 	public float OffsetPercent()
 	{
-		float percentValue = 0.0f;
-		percentValue = (scrollbar.value - 0.5f) * (1 - scrollbar.size);
-		return percentValue;
-
+		return (scrollbar.value - 0.5f) * (1 - scrollbar.size);
 	}
 	/// <summary>
 	/// Inverse of OffsetPercent; offset 160 on a 400 bar with size 0.2 gives 160/400/0.8+0.5=1.
@@ -211,11 +208,9 @@ public class ScrollbarAdjust : MonoBehaviour,IPointerDownHandler,IPointerUpHandl
 	/// </summary>
 	public float OffsetValue(float offset, float length)
 	{
-		float percentValue = 0.0f;
 		if(scrollbar.size >= 1)
 			return scrollbar.value;
-		percentValue = offset / length / (1 - scrollbar.size) + 0.5f;
-		return percentValue;
+		return offset / length / (1 - scrollbar.size) + 0.5f;
 	}
 	/// <summary>
 	/// Largest distance of the clone centre from the bar centre as a fraction of length, e.g. size
@@ -223,8 +218,7 @@ public class ScrollbarAdjust : MonoBehaviour,IPointerDownHandler,IPointerUpHandl
 	/// </summary>
 	public float MaxOffsetValue()
 	{
-		float offsetValue = (1 - scrollbar.size) * 0.5f;
-		return offsetValue;
+		return (1 - scrollbar.size) * 0.5f;
 	}
 	public void UpDateScrollRect()
 	{

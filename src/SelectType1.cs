@@ -132,7 +132,7 @@ public class SelectType1 : PageSelect
 				if(rectTransfrom.anchoredPosition.x - oldAnchoredPosition.x > 0)
 				{
 					t = rectTransfrom.anchoredPosition;
-					t.x = 0 + oldAnchoredPosition.x;
+					t.x = oldAnchoredPosition.x;
 					rectTransfrom.anchoredPosition = t;
 				}
 			}
@@ -147,7 +147,7 @@ public class SelectType1 : PageSelect
 				if(rectTransfrom.anchoredPosition.y - oldAnchoredPosition.y > 0)
 				{
 					t = rectTransfrom.anchoredPosition;
-					t.y = 0 + oldAnchoredPosition.y;
+					t.y = oldAnchoredPosition.y;
 					rectTransfrom.anchoredPosition = t;
 				}
 			}

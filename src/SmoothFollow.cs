@@ -223,8 +223,7 @@ public class SmoothFollow : MonoBehaviour
         {
             currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
         }
-        Quaternion currentRotation;
-        currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
+        Quaternion currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
 
         transform.position = target.position;
         transform.position -= currentRotation * Vector3.forward * distance * distanceScale;

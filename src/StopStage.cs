@@ -91,9 +91,6 @@ public class StopStage : MonoBehaviour
         {
             tagetTrashControl.HasClear = true;
         }
-        else 
-        {
-        }
 
         stageArrow.localScale = Vector3.zero;
 
