@@ -95,21 +95,21 @@ public class DoorTrigger : MonoBehaviour {
 	[ContextMenu("IsInRange")]
 	public bool IsInRange()
 	{
-		bool flag	= true;
+		bool inRange	= true;
 		InversePosition();
 
 		// Only x and z are tested against half the box size, measured from the box transform's
 		// origin; height is ignored. For example, size.x 10 accepts local x from -5 to 5.
 		if(Mathf.Abs(inverserPosition.z)>(targetRoomArea.size.z/2.0f))
 		{
-			flag	= false;
+			inRange	= false;
 		}
 		if(Mathf.Abs(inverserPosition.x)>(targetRoomArea.size.x/2.0f))
 		{
-			flag	= false;
+			inRange	= false;
 		}
 
-		if(flag)
+		if(inRange)
 		{
 			// One random offset from 0 to 99 is shared, so the trash gets consecutive values; for
 			// example, rand 40 gives 40, 41, 42.
@@ -137,7 +137,7 @@ public class DoorTrigger : MonoBehaviour {
 			Debug.Log("Destroy");
 		}
 
-		return flag;
+		return inRange;
 	}
 
 	public void ShowArrow()

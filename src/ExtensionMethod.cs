@@ -62,10 +62,10 @@ public static class ExtensionMethod {
 	}
 	/// <summary>
 	/// For example, 3725.5 seconds gives hours 1, mins 2 and secs 5, so the short form is 62:05 and
-	/// the long form is 01:02:05. With darkLeng 1 it appends .5, formatting the fraction 0.5 and
-	/// dropping its leading digit.
+	/// the long form is 01:02:05. With fractionLength 1 it appends .5, formatting the fraction 0.5
+	/// and dropping its leading digit.
 	/// </summary>
-	public static string GetTimeTypeString(this float secondValue,int numLength=2,string splitStr=":",int darkLeng=0,bool longType=false)
+	public static string GetTimeTypeString(this float secondValue,int numLength=2,string splitStr=":",int fractionLength=0,bool longType=false)
 	{
 		string timeText = string.Empty;
 		int timeint = Mathf.FloorToInt(secondValue);
@@ -82,9 +82,9 @@ public static class ExtensionMethod {
 			timeText +=(hours* 60+ mins).ToString(formStyle) + splitStr+secs.ToString(formStyle);
 		}
 
-		if(darkLeng>0)
+		if(fractionLength>0)
 		{
-			timeText	+=(secondValue-timeint).ToString("F"+darkLeng.ToString()).Substring(1);
+			timeText	+=(secondValue-timeint).ToString("F"+fractionLength.ToString()).Substring(1);
 		}
 		
 		return timeText;

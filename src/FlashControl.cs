@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class FlashControl : MonoBehaviour {
-	private int i = 5 ;
+	private int frame = 5 ;
 	public int FlashSpeed = 10;
 
 	
@@ -13,13 +13,13 @@ public class FlashControl : MonoBehaviour {
 	void Update () {
 		// A frame counter turns the renderer off at 0 and on at FlashSpeed/2, so the default 10
 		// blinks every 10 frames.
-		if (i == 0) {
+		if (frame == 0) {
 			gameObject.renderer.enabled = false;
-		} else if (i == FlashSpeed/2) {
+		} else if (frame == FlashSpeed/2) {
 			gameObject.renderer.enabled = true;
 		}
 
-		i++;
-		i = i%FlashSpeed;
+		frame++;
+		frame = frame%FlashSpeed;
 	}
 }

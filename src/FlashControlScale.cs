@@ -3,7 +3,7 @@ using System.Collections;
 
 public class FlashControlScale : MonoBehaviour {
 	public Vector3 localScale;
-	private int i = 5 ;
+	private int frame = 5 ;
 	public int flashSpeed = 10;
 	public float scale = 0.8f;
 	public float deltaTime = 0.5f;

@@ -329,12 +329,12 @@ public class GameMain : MonoBehaviour
 			GameData.gameTime -= Time.deltaTime;
 			// The clock shown is truncated to whole seconds and never negative, e.g. 2.7 shows 2
 			// and -0.3 shows 0.
-			int tempTime = (int)GameData.gameTime;
-			if( tempTime <= 0 )
+			int shownTime = (int)GameData.gameTime;
+			if( shownTime <= 0 )
 			{
-				tempTime = 0;
+				shownTime = 0;
 			}
-        	timeText.FreshTime(tempTime);
+        	timeText.FreshTime(shownTime);
 		}
 
 		

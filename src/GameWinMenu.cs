@@ -30,36 +30,36 @@ public class GameWinMenu : MonoBehaviour
 
     void SaveGrade()
     {
-        int tempGrade = 0;
+        int grade = 0;
         // Grades from time left: at least winGold gives 3 stars, winGilver 2, winCopper 1, else 0;
         // the thresholds are assumed to run gold ≥ silver ≥ copper.
         if (GameData.gameTime >= GameData.winGold)
         {
-            tempGrade = 3;
+            grade = 3;
         }else if (GameData.gameTime >= GameData.winGilver)
         {
-            tempGrade = 2;
+            grade = 2;
         }else if (GameData.gameTime >= GameData.winCopper)
         {
-            tempGrade = 1;
+            grade = 1;
         }else
         {
-            tempGrade = 0;
+            grade = 0;
         }
         if(GameData.isDebugVersioin )
         {
             // Debug and release builds keep grades under separate keys, and a grade is only
             // written when it beats the stored best; the default of -1 lets even a 0-star result
             // be saved the first time.
-            if(  tempGrade > PlayerPrefs.GetInt("DebugLevel" + GameData.currentLevel.ToString() , -1 ) )
+            if(  grade > PlayerPrefs.GetInt("DebugLevel" + GameData.currentLevel.ToString() , -1 ) )
             {
-                PlayerPrefs.SetInt("DebugLevel" + GameData.currentLevel.ToString() ,  tempGrade );
+                PlayerPrefs.SetInt("DebugLevel" + GameData.currentLevel.ToString() ,  grade );
             }
         }else
         {
-            if(  tempGrade > PlayerPrefs.GetInt("Level" +GameData.currentLevel.ToString() , -1 ) )
+            if(  grade > PlayerPrefs.GetInt("Level" +GameData.currentLevel.ToString() , -1 ) )
             {
-                PlayerPrefs.SetInt("Level" + GameData.currentLevel.ToString(),  tempGrade );
+                PlayerPrefs.SetInt("Level" + GameData.currentLevel.ToString(),  grade );
             }
         }
     }

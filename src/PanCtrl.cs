@@ -13,7 +13,7 @@ public class PanCtrl : MonoBehaviour {
 	private bool isTouch;
 	private int fId;
 	private Touch nowTouch;
-	private int fint = -1;
+	private int touchIndex = -1;
 	public Image sprite;
 	// Use this for initialization
 	void Start () {
@@ -44,7 +44,7 @@ public class PanCtrl : MonoBehaviour {
 						sprite.color = new Color (1, 1, 1, 1);
 						fId = myTouch.fingerId;
 						nowTouch = myTouch;
-						fint = i;
+						touchIndex = i;
 						
 						cPoint.Set(nowTouch.position.x , nowTouch.position.y );
 						cPoint = cPoint - panCenter;
@@ -86,17 +86,17 @@ public class PanCtrl : MonoBehaviour {
 			cPoint = cPoint - panCenter;
 			
 			
-			int rota = 0;
+			int turnDirection = 0;
 			// The shortest turn between the two points' angles fixes only the turning direction;
 			// the size of the step comes from Vector2.Angle.
-			float nowA1 = Mathf.Atan2(cPoint.y,cPoint.x)*Mathf.Rad2Deg;
-			float startA2=Mathf.Atan2(sPoint.y,sPoint.x)*Mathf.Rad2Deg;
-			if(Mathf.DeltaAngle(startA2,nowA1)>0){
-				rota=1;
+			float nowPointAngle = Mathf.Atan2(cPoint.y,cPoint.x)*Mathf.Rad2Deg;
+			float startPointAngle=Mathf.Atan2(sPoint.y,sPoint.x)*Mathf.Rad2Deg;
+			if(Mathf.DeltaAngle(startPointAngle,nowPointAngle)>0){
+				turnDirection=1;
 			}else
-				rota=-1;
+				turnDirection=-1;
 			
-			nowAngle = rota*(Vector2.Angle(cPoint,sPoint));
+			nowAngle = turnDirection*(Vector2.Angle(cPoint,sPoint));
 			
 			// Steps add up frame by frame, limited to one full turn either way.
 			angle = angle + nowAngle;

@@ -16,7 +16,7 @@ public class SelectType1 : PageSelect
 	public float movePageByDragSpeed = 50f;
 	public bool moveX = true;
 	public float pageDistance = 1280;
-	Vector2 vec = Vector2.zero;
+	Vector2 dragDelta = Vector2.zero;
 	public bool draging = false;
 	public RectTransform rectTransfrom;
 	void Awake()
@@ -47,22 +47,22 @@ public class SelectType1 : PageSelect
 		
 		if (moveX)
 		{
-			if (vec.x > movePageByDragSpeed)
+			if (dragDelta.x > movePageByDragSpeed)
 			{
 				nowPage--;
 			}
-			if (vec.x < -movePageByDragSpeed)
+			if (dragDelta.x < -movePageByDragSpeed)
 			{
 				nowPage++;
 			}
 		}
 		if (moveY)
 		{
-			if (vec.y > movePageByDragSpeed)
+			if (dragDelta.y > movePageByDragSpeed)
 			{
 				nowPage--;
 			}
-			if (vec.y < -movePageByDragSpeed)
+			if (dragDelta.y < -movePageByDragSpeed)
 			{
 				nowPage++;
 			}
@@ -153,7 +153,7 @@ public class SelectType1 : PageSelect
 			}
 		}
 		draging = eventData.dragging;
-		vec = eventData.delta;
+		dragDelta = eventData.delta;
 	}
 
 	void Update()

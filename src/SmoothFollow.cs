@@ -62,7 +62,7 @@ public class SmoothFollow : MonoBehaviour
     public List<SmoothFollowData> cameraList;
 
     private Transform AnchorPoint;
-    private SmoothFollowData sfdsave;
+    private SmoothFollowData savedCameraData;
 
     void Start()
     {
@@ -109,25 +109,25 @@ public class SmoothFollow : MonoBehaviour
     public void ChangeCameraByNameWithFade(string getCameraName, float ftime = 0.5f, float keeptime = 0)
     {
         // This only stores the preset; the fade and keep times are not used here.
-        sfdsave = ReturnCamera(getCameraName);
+        savedCameraData = ReturnCamera(getCameraName);
     }
 
     private void FadeChange()
     {
-        if (sfdsave != null)
+        if (savedCameraData != null)
         {
-            cameraName = sfdsave.name;
-            distance = sfdsave.distance;
-            height = sfdsave.height;
-            heightDamping = sfdsave.heightDamping;
-            rotationDamping = sfdsave.rotationDamping;
-            distanceScale = sfdsave.distanceScale;
-            angleOffset = sfdsave.angleOffset;
-            positionOffset = sfdsave.positionOffset;
-            rotationOffset = sfdsave.rotationOffset;
-            isDetectWall = sfdsave.isDetectWall;
+            cameraName = savedCameraData.name;
+            distance = savedCameraData.distance;
+            height = savedCameraData.height;
+            heightDamping = savedCameraData.heightDamping;
+            rotationDamping = savedCameraData.rotationDamping;
+            distanceScale = savedCameraData.distanceScale;
+            angleOffset = savedCameraData.angleOffset;
+            positionOffset = savedCameraData.positionOffset;
+            rotationOffset = savedCameraData.rotationOffset;
+            isDetectWall = savedCameraData.isDetectWall;
             // Copying the mask value keeps the preset's own LayerMask unchanged.
-            cullLayer.value = sfdsave.cullLayer.value;
+            cullLayer.value = savedCameraData.cullLayer.value;
             crossWallOffset = Vector3.zero;
         }
         else

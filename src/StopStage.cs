@@ -211,22 +211,22 @@ public class StopStage : MonoBehaviour
 
     public bool CheckInPosition(Vector3 offsetVector)
     {
-        bool re = true;
+        bool inPosition = true;
         // Reads the inverseDistance field, so callers store the offset there first, as both calls
         // in Update do; for example, (0.2, 0, -0.4) fails the default z range.
         if (inverseDistance.x < maxXOffset.x ||inverseDistance.x > maxXOffset.y)
         {
-            re = false;
+            inPosition = false;
         }
         else if (inverseDistance.y < maxYOffset.x || inverseDistance.y > maxYOffset.y)
         {
-            re = false;
+            inPosition = false;
         }
         else if (inverseDistance.z < maxZOffset.x || inverseDistance.z > maxZOffset.y)
         {
-            re = false;
+            inPosition = false;
         }
-        return re;
+        return inPosition;
     }
 
     public void SetExit()

@@ -102,11 +102,11 @@ public class TrafficDetection : MonoBehaviour {
 			if(angle>90) {
 				//check RedLight state
 				//check angle between car forward and TrafficLight forward
-				float angle02 = Vector3.Angle(transform.forward,other.collider.gameObject.transform.forward);
+				float headingAngle = Vector3.Angle(transform.forward,other.collider.gameObject.transform.forward);
 				// The light controller sits on the trigger's parent; a missing controller means no
 				// penalty.
 				TrafficLightControl tControl = other.collider.gameObject.transform.parent.gameObject.GetComponent<TrafficLightControl>();
-				if(angle02<limitAngle&&tControl!=null&&tControl.RedLightState) {
+				if(headingAngle<limitAngle&&tControl!=null&&tControl.RedLightState) {
 					SetIllegalTraffic();
 				}
 			}

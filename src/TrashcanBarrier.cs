@@ -19,19 +19,19 @@ public class TrashcanBarrier : MonoBehaviour
 
         // The int Range excludes the upper bound, so any entry can be picked. With one entry the
         // range is (0,1), which gives 0.
-        int trashCount = Random.Range(0, trashes.Count);
+        int trashIndex = Random.Range(0, trashes.Count);
         // The index is always below Count, so the else branch never runs.
-        if (trashCount < trashes.Count)
+        if (trashIndex < trashes.Count)
         {
-            trashes[trashCount].SetActive(true);
-            trashes.RemoveAt(trashCount);
+            trashes[trashIndex].SetActive(true);
+            trashes.RemoveAt(trashIndex);
             canCap.localRotation = Quaternion.Euler(openCanCapRotation);
         }
         else
         {
             // Range(0,1) always returns 0, so that branch would always close the cap.
-            trashCount = Random.Range(0, 1);
-            if (trashCount == 1)
+            trashIndex = Random.Range(0, 1);
+            if (trashIndex == 1)
             {
                 canCap.localRotation = Quaternion.Euler(openCanCapRotation);
             }

@@ -47,10 +47,10 @@ public class TrashcanControl : MonoBehaviour
 
         // The upper bound is exclusive, so any trash entry can be kept. The list still holds the
         // destroyed entries, which SetTrashParent skips through its null check.
-        int trashCount = UnityEngine.Random.Range(0, trashes.Count);
+        int trashIndex = UnityEngine.Random.Range(0, trashes.Count);
         for (int i = trashes.Count - 1; i >= 0; i--)
         {
-            if (i == trashCount)
+            if (i == trashIndex)
             {
                 trashes[i].SetActive(true);
             }

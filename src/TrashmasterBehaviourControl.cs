@@ -148,13 +148,13 @@ public class TrashmasterBehaviourControl : MonoBehaviour {
 		// Each arrow is parented to the nearest bin's arrowPosition. With no bins, the index stays
 		// -1 and the arrow is left where it is.
 		for (int i=0; i<sceneConnectArrow.Length; i++) {
+			float distance = float.MaxValue;
 			float minDistance = float.MaxValue;
-			float currentDistance = float.MaxValue;
 			int currentMinIndex = -1;
 			for (int j=0; j<trashcans.Length; j++) {
-				minDistance = (trashcans[j].arrowPosition.position - sceneConnectArrow[i].transform.position).magnitude;
-				if (minDistance<currentDistance) {
-					currentDistance = minDistance;
+				distance = (trashcans[j].arrowPosition.position - sceneConnectArrow[i].transform.position).magnitude;
+				if (distance<minDistance) {
+					minDistance = distance;
 					currentMinIndex = j;
 				}
 			}

@@ -229,12 +229,12 @@ public class VehiclePathAI : MonoBehaviour {
 		{
 			distance = path.Length - defaultMaxOffsetLength;
 		}
-		float temp = distance + defaultMaxOffsetLength;
+		float aheadDistance = distance + defaultMaxOffsetLength;
 		if (backwardFlag)
 		{
-			return (path.InterpolateByDistance(path.Length - distance) - path.InterpolateByDistance(path.Length - temp)).normalized;
+			return (path.InterpolateByDistance(path.Length - distance) - path.InterpolateByDistance(path.Length - aheadDistance)).normalized;
 		}
-		return (path.InterpolateByDistance(distance) - path.InterpolateByDistance(temp)).normalized;
+		return (path.InterpolateByDistance(distance) - path.InterpolateByDistance(aheadDistance)).normalized;
 	}
 
 
@@ -275,27 +275,27 @@ public class VehiclePathAI : MonoBehaviour {
 	/// </summary>
 	public void RecaculatePath()
 	{
-		Transform path_1;
-		Transform path_2;
+		Transform exitPoint;
+		Transform entryPoint;
 		for (int i = 0; i < pathSplines.Count; i++)
 		{
 			if (i < pathSplines.Count - 1)
 			{
 				if (backwardFlagList[i])
 				{
-					path_1 = pathSplines[i].FirstVisibleControlPoint.transform;
+					exitPoint = pathSplines[i].FirstVisibleControlPoint.transform;
 				} else
 				{
-					path_1 = pathSplines[i].LastVisibleControlPoint.transform;
+					exitPoint = pathSplines[i].LastVisibleControlPoint.transform;
 				}
 				if (backwardFlagList[i + 1])
 				{
-					path_2 = pathSplines[i + 1].LastVisibleControlPoint.transform;
+					entryPoint = pathSplines[i + 1].LastVisibleControlPoint.transform;
 				} else
 				{
-					path_2 = pathSplines[i + 1].FirstVisibleControlPoint.transform;
+					entryPoint = pathSplines[i + 1].FirstVisibleControlPoint.transform;
 				}
-				path_2.position = path_1.position;
+				entryPoint.position = exitPoint.position;
 			}
 		}
 	}
