@@ -210,7 +210,7 @@ public class VehiclePathAI : MonoBehaviour {
 				distance -= pathSplines[i].Length;
 			} else
 			{
-				return GetForwardDirectionInSplineByDistance (pathSplines[i], backwardFlagList[i], distance, 0.2f);
+				return GetForwardDirectionInSplineByDistance (pathSplines[i], backwardFlagList[i], distance, defaultMaxOffsetLength);
 			}
 		}
 		distance = Mathf.Clamp(distance, 0, pathSplines[pathSplines.Count - 1].Length);
